@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+/// <summary>
+/// Serializable so Unity shows and saves these settings in the inspector.
+/// </summary>
+[Serializable]
+public class ClassSetShader
+{
+	public Material[] material;
+
+	public sc_set_shader.EnumSetShader hight_shader;
+
+	public sc_set_shader.EnumSetShader low_shader;
+}
