@@ -56,6 +56,7 @@ public class sc_bot_town : MonoBehaviour
         dialog_want_recruit = Random.Range(0, 5);
         // Level 0 gives Random.Range(0,0), which returns 0.
         dialog_dept = Random.Range(script_man.level * 5, script_man.level * 100);
+        dialog_type_man = script_man.type;
     }
 
     private void Update()

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// The texts of one language.
+/// </summary>
+[Serializable]
+public class ClassLanguageText
+{
+    public string[] text;
+}
