@@ -7,7 +7,7 @@ using UnityEngine;
 
 UnityEngine.Random.InitState(12);
 var script_game = example_scene.Game(new Vector3(5f, 5f, 14f));
-var sword = example_scene.Weapon(0, 20f, 1.5f, 1f);
+var sword = example_scene.Weapon(0, 20f, 1.5f, 0.5f);
 var bow = example_scene.Weapon(1, 10f, 40f, 2f);
 var men = new[] {
     example_scene.Soldier(script_game, "swordsman 0", 0, new Vector3(0f, 0f, 0f), sword),

@@ -39,7 +39,8 @@ public static class example_scene
     }
 
     /// <summary>
-    /// A man's body: a Rigidbody, a collider from the feet to the head, and sc_man_new.
+    /// A man's body: a Rigidbody, a collider from the feet to over the head (so that a man's line of
+    /// sight starts inside his own and passes it), and sc_man_new.
     /// </summary>
     public static sc_man_new Body(string _name, Vector3 _position)
     {
@@ -48,7 +49,7 @@ public static class example_scene
         man_object.AddComponent<Rigidbody>();
         var collider = man_object.AddComponent<Collider>();
         collider.center = new Vector3(0f, 1f, 0f);
-        collider.radius = 0.8f;
+        collider.radius = 1.1f;
         var script_man = man_object.AddComponent<sc_man_new>();
         script_man.unit = new ClassUnit { price_index = 2, accuracy = 5f };
         return script_man;

@@ -716,8 +716,9 @@ public class sc_bot_new : MonoBehaviour
         float _dist = 90f;
 
         // The current siege target is kept while still within 90 units and visible.
-        if (enemy && script_siege)
+        if (script_siege)
         {
+            enemy = script_siege.transform;
             _distance = Vector3.Distance(enemy.position, transform.position);
             if (_distance < _dist)
             {
