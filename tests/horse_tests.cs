@@ -6,6 +6,7 @@ public class horse_tests : scene_test
     private sc_man_new rider;
     private sc_horse script_horse;
     private AudioSource audio;
+    private string last_sound;
 
     public horse_tests()
     {
@@ -23,7 +24,11 @@ public class horse_tests : scene_test
             rider.Run(_direction_local, _direction_local, _angle, true);
             audio.clip = null;
             Host.Frame();
-            sounds += audio.clip ? 1 : 0;
+            if (audio.clip)
+            {
+                sounds++;
+                last_sound = audio.clip.name;
+            }
         }
         return sounds;
     }
@@ -38,7 +43,7 @@ public class horse_tests : scene_test
         Assert.InRange(speed, 4f, 5f);
         Assert.True(script_horse.transform.position.z > 10f);
         Assert.InRange(steps, 6, 13);
-        Assert.Equal("horse trot", audio.clip ? audio.clip.name : "horse trot");
+        Assert.Equal("horse trot", last_sound);
         var animator = GameObject.Find("horse body").GetComponent<Animator>();
         Assert.InRange(animator.GetFloat("throttle_ver"), 0.8f, 1f);
 
@@ -64,7 +69,7 @@ public class horse_tests : scene_test
         Assert.Equal(0, Ride(Vector3.zero, 0f, 2.9f) + Ride(Vector3.forward, 0f, 2.9f));
         script_game._camera.position = new Vector3(0f, 0f, 0f);
         Assert.True(Ride(Vector3.zero, 0f, 3.2f) + Ride(Vector3.zero, 0f, 10f) > 0);
-        Assert.Equal("horse idle", audio.clip ? audio.clip.name : "horse idle");
+        Assert.Equal("horse idle", last_sound);
     }
 
     [Fact]
