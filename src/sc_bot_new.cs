@@ -740,7 +740,7 @@ public class sc_bot_new : MonoBehaviour
         for (int i = 0; i < script_game.team_siege[script_man.team_enemy]._transform.Count; i++)
         {
             _enemy = script_game.team_siege[script_man.team_enemy]._transform[i];
-            var enemy_siege = _enemy.GetComponent<sc_siege>();
+            var enemy_siege = _enemy ? _enemy.GetComponent<sc_siege>() : null;
 
             // Siege towers are never picked as targets.
             if (_enemy && enemy_siege && !enemy_siege.tower)

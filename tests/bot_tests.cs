@@ -69,6 +69,7 @@ public class bot_tests : scene_test
         var nearer = example_scene.Siege(script_game, "nearer ram", 1, new Vector3(5f, 0f, 25f), false);
         Host.Run(3f);
         Assert.Equal(ram, bot.script_siege);
+        Object.Destroy(hidden.gameObject);
         ram.transform.position = new Vector3(30f, 0f, 100f);
         Host.Run(3f);
         Assert.Equal(nearer, bot.script_siege);

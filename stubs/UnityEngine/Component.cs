@@ -16,7 +16,8 @@ namespace UnityEngine
 
         internal override bool alive => !destroyed && game_object.alive;
 
-        public T GetComponent<T>() => game_object.GetComponent<T>();
+        // Throws on a destroyed component, as Unity does.
+        public T GetComponent<T>() => alive ? game_object.GetComponent<T>() : throw new InvalidOperationException("The " + GetType().Name + " has been destroyed.");
     }
 
     public class Behaviour : Component
