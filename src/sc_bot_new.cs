@@ -72,7 +72,7 @@ public class sc_bot_new : MonoBehaviour
             // The agent only plans paths: updatePosition and updateRotation are off so the
             // Rigidbody and sc_man_new keep control of movement, and GoNMA warps it to the body
             // before each plan.
-            script_nma = gameObject.AddComponent(typeof(NavMeshAgent)) as NavMeshAgent;
+            script_nma = gameObject.AddComponent<NavMeshAgent>();
             script_nma.updatePosition = false;
             script_nma.updateRotation = false;
             script_nma.radius = 0.03f;
