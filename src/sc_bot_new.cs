@@ -283,8 +283,7 @@ public class sc_bot_new : MonoBehaviour
                         // Aim-point lift for ranged weapons: the lift grows with distance squared,
                         // so at 30 units it is 900/870, about 1.03 units above the 1.5 base. It is
                         // stretched when the target is more than 15 units higher and shrunk when
-                        // it is more than 5 units lower. delta_height is computed but not applied.
-                        float delta_height = height * height / 1800f;
+                        // it is more than 5 units lower.
                         float delta_distance = distance * distance / 870f;
                         if (height > 15f)
                         {
