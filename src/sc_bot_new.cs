@@ -95,8 +95,8 @@ public class sc_bot_new : MonoBehaviour
 
     private void Update()
     {
-        // Copied into a public field every frame, apparently so the current path corners can be
-        // seen outside this script.
+        // Copied into a public field every frame so the current path corners can be seen outside
+        // this script.
         if (path != null)
         {
             path_points = path.corners;

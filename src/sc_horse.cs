@@ -177,8 +177,7 @@ public class sc_horse : MonoBehaviour
 
     public void ManDeath()
     {
-        // Team 2 appears to mark the horse as riderless; after 5 seconds it is made to run
-        // forward.
+        // Team 2 marks the horse as riderless; after 5 seconds it is made to run forward.
         team = 2;
         script_man = null;
         Invoke("InCamera50", 3f);
